@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace IPSwitcher
+{
+    enum ImportChoice
+    {
+        import,
+        update,
+        skip
+    }
+}
