@@ -12,7 +12,7 @@ namespace System
     {
         public static string GetSetting(string sKey, string sDefault)
         {
-            Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+            System.Configuration.Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             if (config.AppSettings.Settings[sKey] != null)
                 return config.AppSettings.Settings[sKey].Value;
             return sDefault;
@@ -27,7 +27,7 @@ namespace System
         {
             try
             {
-                Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+                System.Configuration.Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
                 // Remove setting
                 config.AppSettings.Settings.Remove(sKey);
                 // Create setting

@@ -1,0 +1,56 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace IPSwitcher
+{
+    /// <summary>
+    /// The window for SetIP's verbose output. It runs on a thread of its own, while AppendData and
+    /// ClearData are called from the main thread, also before its handle exists: the text is kept
+    /// in sOutput and the text box shows it once the window is there.
+    /// </summary>
+    public class OutputForm : Form
+    {
+        public string sOutput = "";
+        private TextBox txtOutput = new TextBox();
+
+        public OutputForm()
+        {
+            txtOutput.Dock = DockStyle.Fill;
+            txtOutput.Multiline = true;
+            txtOutput.ReadOnly = true;
+            txtOutput.ScrollBars = ScrollBars.Both;
+            txtOutput.WordWrap = false;
+            txtOutput.Font = new Font(FontFamily.GenericMonospace, 9F);
+            Controls.Add(txtOutput);
+            ClientSize = new Size(640, 400);
+            StartPosition = FormStartPosition.Manual;
+            Text = "IPSwitcher output";
+            Load += delegate { ShowData(); };
+        }
+
+        public void AppendData(string text)
+        {
+            lock (this)
+                sOutput += text;
+            if (IsHandleCreated)
+                BeginInvoke((MethodInvoker)ShowData);
+        }
+
+        public void ClearData()
+        {
+            lock (this)
+                sOutput = "";
+            if (IsHandleCreated)
+                BeginInvoke((MethodInvoker)ShowData);
+        }
+
+        private void ShowData()
+        {
+            lock (this)
+                txtOutput.Text = sOutput;
+            txtOutput.SelectionStart = txtOutput.TextLength;
+            txtOutput.ScrollToCaret();
+        }
+    }
+}
