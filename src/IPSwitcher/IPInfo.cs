@@ -127,7 +127,7 @@ namespace IPSwitcher
                             {
                                 if (ip.Address.AddressFamily == AddressFamily.InterNetwork)
                                 {
-                                    if (ip.PrefixOrigin != PrefixOrigin.Dhcp)
+                                    if (GetPrefixOrigin(ip) != PrefixOrigin.Dhcp)
                                     {
                                         // In DHCP mode only addresses that did not come from DHCP
                                         // are deleted. If any DHCP address is already present,
@@ -155,7 +155,7 @@ namespace IPSwitcher
                                 if (ip.Address.AddressFamily == AddressFamily.InterNetwork)
                                 {
                                     File.AppendAllText(sTempScript, string.Format("interface ipv4 delete address \"{0}\" {1}\r\n", ip4Index.ToString(), EditForm.GetIP(ip.Address.ToString())));
-                                    if (ip.PrefixOrigin == PrefixOrigin.Dhcp)
+                                    if (GetPrefixOrigin(ip) == PrefixOrigin.Dhcp)
                                         bNeedRenew = true;
                                 }
                             }
@@ -903,6 +903,21 @@ namespace IPSwitcher
             catch (Exception) {}
         }
 
+        /// <summary>
+        /// Where the platform does not implement PrefixOrigin (Mono), it reads as Other.
+        /// </summary>
+        private static PrefixOrigin GetPrefixOrigin(UnicastIPAddressInformation ip)
+        {
+            try
+            {
+                return ip.PrefixOrigin;
+            }
+            catch (NotImplementedException)
+            {
+                return PrefixOrigin.Other;
+            }
+        }
+
         private static void ShowIPv4Addresses(ref string label, IPInterfaceProperties properties, bool bShort)
         {
             try
@@ -916,7 +931,7 @@ namespace IPSwitcher
                             sIP += " ";
                         sIP += ip.Address.ToString();
                         sIP += ((bShort == true) ? "" : " Subnet mask: " + ip.IPv4Mask.ToString())
-                                + " (" + ip.PrefixOrigin.ToString() + ")";
+                                + " (" + GetPrefixOrigin(ip).ToString() + ")";
                     }
                 }
 
@@ -943,7 +958,7 @@ namespace IPSwitcher
                     {
                         if (sIP.Length > 0)
                             sIP += " ";
-                        sIP += ip.ToString();
+                        sIP += ip.Address.ToString();
                     }
                 }
                 // label is appended only at the end, so an exception leaves it unchanged.
@@ -968,7 +983,7 @@ namespace IPSwitcher
                         // "fe80::1%12" becomes "fe80::1" before the origin is appended.
                         if (sIP.IndexOf("%") != -1)
                             sIP = sIP.Substring(0, sIP.IndexOf("%"));
-                        sIP += " (" + ip.PrefixOrigin.ToString() + ")";
+                        sIP += " (" + GetPrefixOrigin(ip).ToString() + ")";
                     }
                 }
                 foreach (IPAddressInformation ip in properties.AnycastAddresses)
@@ -977,7 +992,7 @@ namespace IPSwitcher
                     {
                         if (sIP.Length > 0)
                             sIP += " ";
-                        sIP += ip.ToString();
+                        sIP += ip.Address.ToString();
 
                         if (sIP.IndexOf("%") != -1)
                             sIP = sIP.Substring(0, sIP.IndexOf("%"));

@@ -198,6 +198,7 @@ namespace IPSwitcher
             this.Controls.Add(this.lvNics);
             this.Name = "MainForm";
             this.Text = "IPSwitcher";
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.MainForm_FormClosed);
             this.Load += new System.EventHandler(this.MainForm_Load);
             this.ResumeLayout(false);
 

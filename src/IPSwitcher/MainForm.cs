@@ -20,6 +20,31 @@ namespace IPSwitcher
         {
             ReadOptions();
             FillLists();
+            if (Program.sCardName != "")
+                BeginInvoke((MethodInvoker)SwitchFromCommandLine);
+        }
+
+        /// <summary>
+        /// Repeats the switch named on the command line, as the Set IP button does it.
+        /// </summary>
+        private void SwitchFromCommandLine()
+        {
+            SettingRec rec = new EditForm(new XMLSettings(SettingsForm.settingsFile, null, true).GetFilename()).GetSettingFromXml(Program.sSetting);
+            foreach (NetworkInterface nic in IPInfo.GetNetworkAdaptersFromList(lvNics))
+            {
+                if (nic.Name == Program.sCardName && rec.sSection != "")
+                {
+                    SwitchCard(nic, rec, Program.bHide);
+                    return;
+                }
+            }
+            MessageBox.Show(this, "Network card " + Program.sCardName + " or setting " + Program.sSetting + " not found.", "IPSwitcher", MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        private void MainForm_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            // The output window's thread would keep the program running.
+            IPInfo.CloseOutputForm();
         }
 
         /// <summary>

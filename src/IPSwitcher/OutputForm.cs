@@ -16,6 +16,10 @@ namespace IPSwitcher
 
         public OutputForm()
         {
+            Button btnClose = new Button();
+            btnClose.Dock = DockStyle.Bottom;
+            btnClose.Text = "&Close";
+            btnClose.Click += delegate { Close(); };
             txtOutput.Dock = DockStyle.Fill;
             txtOutput.Multiline = true;
             txtOutput.ReadOnly = true;
@@ -23,10 +27,21 @@ namespace IPSwitcher
             txtOutput.WordWrap = false;
             txtOutput.Font = new Font(FontFamily.GenericMonospace, 9F);
             Controls.Add(txtOutput);
+            Controls.Add(btnClose);
+            CancelButton = btnClose;
             ClientSize = new Size(640, 400);
             StartPosition = FormStartPosition.Manual;
             Text = "IPSwitcher output";
             Load += delegate { ShowData(); };
+        }
+
+        /// <summary>
+        /// The window opens without taking the focus: Mono won't close another window of the
+        /// program, such as SetIP's progress window, while a dialog is the active window.
+        /// </summary>
+        protected override bool ShowWithoutActivation
+        {
+            get { return true; }
         }
 
         public void AppendData(string text)

@@ -5,6 +5,14 @@ namespace IPSwitcher
 {
     static class Program
     {
+        /// <summary>
+        /// The switch given on the command line ("/CardName:name" "/Setting:section"), as SetIP
+        /// passes it to the instance it relaunches, and "/hide".
+        /// </summary>
+        internal static string sCardName = "";
+        internal static string sSetting = "";
+        internal static bool bHide = false;
+
         [STAThread]
         static void Main(string[] args)
         {
@@ -21,10 +29,19 @@ namespace IPSwitcher
         internal static void ReadArgs(string[] args)
         {
             SettingsForm.settingsFile = "";
+            sCardName = "";
+            sSetting = "";
+            bHide = false;
             foreach (string arg in args)
             {
                 if (arg.StartsWith("/SettingsFile:", StringComparison.OrdinalIgnoreCase))
                     SettingsForm.settingsFile = arg.Substring("/SettingsFile:".Length);
+                else if (arg.StartsWith("/CardName:", StringComparison.OrdinalIgnoreCase))
+                    sCardName = arg.Substring("/CardName:".Length);
+                else if (arg.StartsWith("/Setting:", StringComparison.OrdinalIgnoreCase))
+                    sSetting = arg.Substring("/Setting:".Length);
+                else if (string.Compare(arg, "/hide", true) == 0)
+                    bHide = true;
             }
         }
     }

@@ -23,5 +23,17 @@ namespace IPSwitcher
             Text = "IPSwitcher";
             TopMost = true;
         }
+
+        /// <summary>
+        /// Under Mono the output window's ShowDialog, on a thread of its own, disables every other
+        /// window of the program, and Mono won't close a disabled window: this one stays enabled,
+        /// so that SetIP can close it.
+        /// </summary>
+        protected override void OnEnabledChanged(System.EventArgs e)
+        {
+            base.OnEnabledChanged(e);
+            if (Enabled == false)
+                Enabled = true;
+        }
     }
 }

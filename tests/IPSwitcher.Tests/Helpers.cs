@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -37,6 +41,59 @@ namespace IPSwitcher.Tests
             return until();
         }
 
+        /// <summary>
+        /// Puts stubs/ on PATH, with a new log for the netsh and ipconfig stand-ins, and gives
+        /// IPInfo a tray icon, so that SetIP reports success with a balloon.
+        /// </summary>
+        internal static string UseStubs()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "stubs", "netsh")))
+                dir = Path.GetDirectoryName(dir);
+            string path = Environment.GetEnvironmentVariable("PATH");
+            if (!path.StartsWith(Path.Combine(dir, "stubs") + ":"))
+                Environment.SetEnvironmentVariable("PATH", Path.Combine(dir, "stubs") + ":" + path);
+            string log = Path.Combine(Path.GetDirectoryName(ExampleCopy()), "netsh.log");
+            Environment.SetEnvironmentVariable("IPSWITCHER_NETSH_LOG", log);
+            IPInfo.stNotifyIcon = new NotifyIcon();
+            DismissMessageBoxes();
+            return log;
+        }
+
+        /// <summary>
+        /// A card that is up and has an IPv4 address.
+        /// </summary>
+        internal static NetworkInterface SwitchableCard()
+        {
+            return MainWindowTests.ListedCards().First(n => n.OperationalStatus == OperationalStatus.Up &&
+                n.GetIPProperties().UnicastAddresses.Any(a => a.Address.AddressFamily == AddressFamily.InterNetwork));
+        }
+
+        /// <summary>
+        /// The message boxes the program shows are closed at once and their texts kept, so that a
+        /// test that reaches one does not hang.
+        /// </summary>
+        internal static List<string> Messages = new List<string>();
+        static System.Windows.Forms.Timer dismiss;
+
+        internal static void DismissMessageBoxes()
+        {
+            Messages.Clear();
+            if (dismiss != null)
+                dismiss.Dispose();
+            dismiss = new System.Windows.Forms.Timer();
+            dismiss.Interval = 100;
+            dismiss.Tick += delegate
+            {
+                foreach (Form frm in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray())
+                {
+                    Messages.Add(frm.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(frm).ToString());
+                    frm.Close();
+                }
+            };
+            dismiss.Start();
+        }
+
         internal static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true)[0];
@@ -48,6 +105,7 @@ namespace IPSwitcher.Tests
         internal static MainForm StartMainForm(params string[] args)
         {
             Program.ReadArgs(args);
+            DismissMessageBoxes();
             MainForm frm = new MainForm();
             frm.Show();
             Pump(() => Find<ListView>(frm, "lvSettings").Items.Count > 0);
