@@ -649,11 +649,12 @@ namespace IPSwitcher
                             continue;
 
                         ListViewItem item = new ListViewItem(nic.Name.ToString());
-                        // ListViewItem.Name sets the key of the first subitem, which holds the
-                        // card name. This is what lets UpdateTrayTooltip find it with
-                        // SubItems["Name"]; the later subitems are keyed "Description", "Status",
-                        // "IPv4" and "IPv6" for the same lookup.
+                        // The first subitem, which holds the card name, is keyed "Name" (on Windows
+                        // ListViewItem.Name does that, under Mono it does not). This is what lets
+                        // UpdateTrayTooltip find it with SubItems["Name"]; the later subitems are
+                        // keyed "Description", "Status", "IPv4" and "IPv6" for the same lookup.
                         item.Name = "Name";
+                        item.SubItems[0].Name = "Name";
                         // The NetworkInterface is kept in Tag. GetNetworkAdaptersFromList and
                         // UpdateTrayTooltip cast it back from there.
                         item.Tag = nic;

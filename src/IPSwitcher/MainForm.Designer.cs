@@ -29,6 +29,11 @@ namespace IPSwitcher
         /// </summary>
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
+            this.notifyIcon = new System.Windows.Forms.NotifyIcon(this.components);
+            this.mnuTray = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
+            this.tmrRefresh = new System.Windows.Forms.Timer(this.components);
             this.lvNics = new System.Windows.Forms.ListView();
             this.chNicName = new System.Windows.Forms.ColumnHeader();
             this.chNicDescription = new System.Windows.Forms.ColumnHeader();
@@ -47,7 +52,34 @@ namespace IPSwitcher
             this.btnRefresh = new System.Windows.Forms.Button();
             this.btnInfo = new System.Windows.Forms.Button();
             this.btnOptions = new System.Windows.Forms.Button();
+            this.mnuTray.SuspendLayout();
             this.SuspendLayout();
+            // 
+            // notifyIcon
+            // 
+            this.notifyIcon.BalloonTipTitle = "IPSwitcher";
+            this.notifyIcon.ContextMenuStrip = this.mnuTray;
+            this.notifyIcon.Text = "IPSwitcher";
+            this.notifyIcon.BalloonTipClicked += new System.EventHandler(this.notifyIcon_BalloonTipClicked);
+            this.notifyIcon.DoubleClick += new System.EventHandler(this.notifyIcon_DoubleClick);
+            this.notifyIcon.MouseClick += new System.Windows.Forms.MouseEventHandler(this.notifyIcon_MouseClick);
+            // 
+            // mnuTray
+            // 
+            this.mnuTray.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuExit});
+            this.mnuTray.Name = "mnuTray";
+            // 
+            // mnuExit
+            // 
+            this.mnuExit.Name = "mnuExit";
+            this.mnuExit.Text = "E&xit";
+            this.mnuExit.Click += new System.EventHandler(this.mnuExit_Click);
+            // 
+            // tmrRefresh
+            // 
+            this.tmrRefresh.Interval = 3000;
+            this.tmrRefresh.Tick += new System.EventHandler(this.tmrRefresh_Tick);
             // 
             // lvNics
             // 
@@ -198,8 +230,10 @@ namespace IPSwitcher
             this.Controls.Add(this.lvNics);
             this.Name = "MainForm";
             this.Text = "IPSwitcher";
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.MainForm_FormClosed);
             this.Load += new System.EventHandler(this.MainForm_Load);
+            this.mnuTray.ResumeLayout(false);
             this.ResumeLayout(false);
 
         }
@@ -224,5 +258,9 @@ namespace IPSwitcher
         private System.Windows.Forms.Button btnRefresh;
         private System.Windows.Forms.Button btnInfo;
         private System.Windows.Forms.Button btnOptions;
+        private System.Windows.Forms.NotifyIcon notifyIcon;
+        private System.Windows.Forms.ContextMenuStrip mnuTray;
+        private System.Windows.Forms.ToolStripMenuItem mnuExit;
+        private System.Windows.Forms.Timer tmrRefresh;
     }
 }

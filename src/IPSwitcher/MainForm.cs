@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Media;
 using System.Net.NetworkInformation;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace IPSwitcher
@@ -10,6 +13,18 @@ namespace IPSwitcher
         private bool bVerbose = false;
         private string sHideNetworkCardWords = "";
         private bool bShowSelectSettingIgnoreWireless = true;
+        private bool bShowSelectSettingOnCardConnect = false;
+        private bool bHideOnClose = false;
+        private bool bPlaySoundOnIPChange = true;
+        private bool bCallExternalAppOnIPChange = false;
+        private bool bCallExternalAppOnStartup = false;
+        private string sExternalAppLocation = "";
+        private string sExternalAppParameters = "";
+        private int nExternalAppWaitSeconds = 5;
+        /// <summary>
+        /// Set by the tray menu's Exit: the window closes even when it hides on close.
+        /// </summary>
+        private bool bExit = false;
 
         public MainForm()
         {
@@ -18,8 +33,16 @@ namespace IPSwitcher
 
         private void MainForm_Load(object sender, EventArgs e)
         {
+            notifyIcon.Icon = Icon;
+            notifyIcon.Visible = true;
+            IPInfo.stNotifyIcon = notifyIcon;
             ReadOptions();
             FillLists();
+            tmrRefresh.Start();
+            if (Program.bHide)
+                BeginInvoke((MethodInvoker)Hide);
+            if (bCallExternalAppOnStartup)
+                CallExternalApp();
             if (Program.sCardName != "")
                 BeginInvoke((MethodInvoker)SwitchFromCommandLine);
         }
@@ -41,8 +64,20 @@ namespace IPSwitcher
             MessageBox.Show(this, "Network card " + Program.sCardName + " or setting " + Program.sSetting + " not found.", "IPSwitcher", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
+        private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (bHideOnClose && bExit == false && e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                Hide();
+            }
+        }
+
         private void MainForm_FormClosed(object sender, FormClosedEventArgs e)
         {
+            tmrRefresh.Stop();
+            notifyIcon.Visible = false;
+            IPInfo.stNotifyIcon = null;
             // The output window's thread would keep the program running.
             IPInfo.CloseOutputForm();
         }
@@ -57,6 +92,40 @@ namespace IPSwitcher
             bVerbose = (xml.ReadValue("IPSwitcher", "Verbose", "0") == "1");
             sHideNetworkCardWords = (xml.ReadValue("IPSwitcher", "HideNetworkCard", "1") == "1") ? xml.ReadValue("IPSwitcher", "HideNetworkCardWords", "Virtual") : "";
             bShowSelectSettingIgnoreWireless = (xml.ReadValue("IPSwitcher", "ShowSelectSettingIgnoreWireless", "1") == "1");
+            bShowSelectSettingOnCardConnect = (xml.ReadValue("IPSwitcher", "ShowSelectSettingOnCardConnect", "0") == "1");
+            bHideOnClose = (xml.ReadValue("IPSwitcher", "HideOnClose", "0") == "1");
+            bPlaySoundOnIPChange = (xml.ReadValue("IPSwitcher", "PlaySoundOnIPChange", "1") == "1");
+            bCallExternalAppOnIPChange = (xml.ReadValue("IPSwitcher", "CallExternalAppOnIPChange", "0") == "1");
+            bCallExternalAppOnStartup = (xml.ReadValue("IPSwitcher", "CallExternalAppOnStartup", "0") == "1");
+            sExternalAppLocation = xml.ReadValue("IPSwitcher", "CallExternalAppLocation", "");
+            sExternalAppParameters = xml.ReadValue("IPSwitcher", "CallExternalAppParameters", "");
+            nExternalAppWaitSeconds = xml.ReadValueInt("IPSwitcher", "CallExternalAppWaitSeconds", 5);
+        }
+
+        /// <summary>
+        /// Starts the external app after the wait, without blocking the window.
+        /// </summary>
+        private void CallExternalApp()
+        {
+            string sLocation = sExternalAppLocation;
+            string sParameters = sExternalAppParameters;
+            int nWaitSeconds = nExternalAppWaitSeconds;
+            if (string.IsNullOrEmpty(sLocation))
+                return;
+            Thread thApp = new Thread(delegate ()
+            {
+                Thread.Sleep(nWaitSeconds * 1000);
+                try
+                {
+                    Process.Start(sLocation, sParameters);
+                }
+                catch (Exception exc)
+                {
+                    Log.WriteExceptionToLog(exc, SettingsForm.settingsFile, "CallExternalApp");
+                }
+            });
+            thApp.IsBackground = true;
+            thApp.Start();
         }
 
         private void FillLists()
@@ -91,8 +160,61 @@ namespace IPSwitcher
                 return false;
             }
             bool bSet = IPInfo.SetIP(nic.Name, ip4Index, ip6Index, rec, bStartHidden, this, SettingsForm.settingsFile, bVerbose);
+            if (bSet && bPlaySoundOnIPChange)
+                SystemSounds.Asterisk.Play();
+            if (bSet && bCallExternalAppOnIPChange)
+                CallExternalApp();
             RefreshNetworkCards(null);
             return bSet;
+        }
+
+        /// <summary>
+        /// Refreshes the card list while the program runs. A card that came up is selected and
+        /// the window shown, when that option is ticked, so that a profile can be picked.
+        /// </summary>
+        private void tmrRefresh_Tick(object sender, EventArgs e)
+        {
+            List<NetworkInterface> cardUp = new List<NetworkInterface>();
+            RefreshNetworkCards(cardUp);
+            if (bShowSelectSettingOnCardConnect && cardUp.Count > 0)
+            {
+                foreach (ListViewItem item in lvNics.Items)
+                    item.Selected = (((NetworkInterface)item.Tag).Name == cardUp[0].Name);
+                ShowMainWindow();
+            }
+        }
+
+        private void ShowMainWindow()
+        {
+            Show();
+            WindowState = FormWindowState.Normal;
+            Activate();
+        }
+
+        private void notifyIcon_MouseClick(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left)
+                notifyIcon.ShowBalloonTip(10000);
+        }
+
+        /// <summary>
+        /// A balloon cut short ends in "More...": clicking it shows the whole status.
+        /// </summary>
+        private void notifyIcon_BalloonTipClicked(object sender, EventArgs e)
+        {
+            if (notifyIcon.BalloonTipText.EndsWith("More..."))
+                MessageBox.Show(IPInfo.sStatusInfo, "IPSwitcher", MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        private void notifyIcon_DoubleClick(object sender, EventArgs e)
+        {
+            ShowMainWindow();
+        }
+
+        private void mnuExit_Click(object sender, EventArgs e)
+        {
+            bExit = true;
+            Close();
         }
 
         private void btnRefresh_Click(object sender, EventArgs e)

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace IPSwitcher
@@ -17,9 +18,20 @@ namespace IPSwitcher
         static void Main(string[] args)
         {
             ReadArgs(args);
+            // Unless multiple instances are allowed, a second start ends at once. The instance
+            // that SetIP relaunches (it has /CardName:) is let in while the first one ends.
+            Mutex mutex = null;
+            if (sCardName == "" && new XMLSettings(SettingsForm.settingsFile, null, true).ReadValue("IPSwitcher", "AllowMultipleInstances", "0") != "1")
+            {
+                bool bCreatedNew;
+                mutex = new Mutex(true, "IPSwitcher", out bCreatedNew);
+                if (bCreatedNew == false)
+                    return;
+            }
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Application.Run(new MainForm());
+            GC.KeepAlive(mutex);
         }
 
         /// <summary>
