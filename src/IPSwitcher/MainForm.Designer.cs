@@ -52,6 +52,7 @@ namespace IPSwitcher
             this.btnRefresh = new System.Windows.Forms.Button();
             this.btnInfo = new System.Windows.Forms.Button();
             this.btnOptions = new System.Windows.Forms.Button();
+            this.btnCheckUpdate = new System.Windows.Forms.Button();
             this.mnuTray.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -216,11 +217,23 @@ namespace IPSwitcher
             this.btnOptions.UseVisualStyleBackColor = true;
             this.btnOptions.Click += new System.EventHandler(this.btnOptions_Click);
             // 
+            // btnCheckUpdate
+            // 
+            this.btnCheckUpdate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.btnCheckUpdate.Location = new System.Drawing.Point(484, 476);
+            this.btnCheckUpdate.Name = "btnCheckUpdate";
+            this.btnCheckUpdate.Size = new System.Drawing.Size(140, 32);
+            this.btnCheckUpdate.TabIndex = 7;
+            this.btnCheckUpdate.Text = "Check for &update";
+            this.btnCheckUpdate.UseVisualStyleBackColor = true;
+            this.btnCheckUpdate.Click += new System.EventHandler(this.btnCheckUpdate_Click);
+            // 
             // MainForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(760, 520);
+            this.Controls.Add(this.btnCheckUpdate);
             this.Controls.Add(this.btnOptions);
             this.Controls.Add(this.btnInfo);
             this.Controls.Add(this.btnRefresh);
@@ -258,6 +271,7 @@ namespace IPSwitcher
         private System.Windows.Forms.Button btnRefresh;
         private System.Windows.Forms.Button btnInfo;
         private System.Windows.Forms.Button btnOptions;
+        private System.Windows.Forms.Button btnCheckUpdate;
         private System.Windows.Forms.NotifyIcon notifyIcon;
         private System.Windows.Forms.ContextMenuStrip mnuTray;
         private System.Windows.Forms.ToolStripMenuItem mnuExit;

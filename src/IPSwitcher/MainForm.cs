@@ -5,6 +5,7 @@ using System.Media;
 using System.Net.NetworkInformation;
 using System.Threading;
 using System.Windows.Forms;
+using VelnoMex;
 
 namespace IPSwitcher
 {
@@ -189,6 +190,24 @@ namespace IPSwitcher
             Show();
             WindowState = FormWindowState.Normal;
             Activate();
+        }
+
+        /// <summary>
+        /// Shows the update check's message; for a newer version with a website it offers to open it.
+        /// </summary>
+        private void btnCheckUpdate_Click(object sender, EventArgs e)
+        {
+            string message, url;
+            bool hasNewVersion;
+            if (UpdateChecker.CheckForUpdate(out message, out url, out hasNewVersion) == false)
+                return;
+            if (hasNewVersion && string.IsNullOrEmpty(url) == false)
+            {
+                if (MessageBox.Show(this, message, "IPSwitcher", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                    UpdateChecker.OpenUrl(url);
+            }
+            else
+                MessageBox.Show(this, message, "IPSwitcher", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         private void notifyIcon_MouseClick(object sender, MouseEventArgs e)

@@ -30,8 +30,25 @@ namespace IPSwitcher
             }
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
+            Application.ThreadException += Application_ThreadException;
             Application.Run(new MainForm());
             GC.KeepAlive(mutex);
+        }
+
+        /// <summary>
+        /// An error the program did not handle is logged, and the user may send an error report.
+        /// </summary>
+        private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
+        {
+            Log.WriteExceptionToLog(e.Exception, SettingsForm.settingsFile, "ThreadException");
+            if (MessageBox.Show("An error occurred: " + e.Exception.Message + "\r\n\r\nSend an error report?", "IPSwitcher", MessageBoxButtons.YesNo, MessageBoxIcon.Error) != DialogResult.Yes)
+                return;
+            string error;
+            if (SendReport.SendErrorReport(e.Exception.ToString(), Log.GetLogFile(SettingsForm.settingsFile), out error))
+                MessageBox.Show("The error report was sent.", "IPSwitcher", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            else
+                MessageBox.Show("The error report could not be sent: " + error, "IPSwitcher", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         /// <summary>

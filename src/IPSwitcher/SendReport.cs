@@ -31,8 +31,8 @@ namespace IPSwitcher
 
                 var smtp = new System.Net.Mail.SmtpClient()
                 {
-                    Host = "smtp.mail.example",
-                    Port = 25,
+                    Host = AppConfig.GetSetting("SmtpHost", "smtp.mail.example"),
+                    Port = int.Parse(AppConfig.GetSetting("SmtpPort", "25")),
                     EnableSsl = false,
                     DeliveryMethod = System.Net.Mail.SmtpDeliveryMethod.Network,
                     UseDefaultCredentials = false,

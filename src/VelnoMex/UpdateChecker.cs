@@ -19,15 +19,16 @@ namespace VelnoMex
             {
                 string version = Assembly.GetExecutingAssembly().GetName().Version.ToString();
                 string product = GetProduct().Replace(" ", "");
+                string host = AppConfig.GetSetting("UpdateHost", "versions.updates.example");
                 var wc = new WebClient();
                 string versions;
                 try
                 {
-                    versions = wc.DownloadString("https://versions.updates.example/versions.txt?" + product + "=" + version);
+                    versions = wc.DownloadString("https://" + host + "/versions.txt?" + product + "=" + version);
                 }
                 catch
                 {
-                    versions = wc.DownloadString("http://versions.updates.example/versions.txt?" + product + "=" + version);
+                    versions = wc.DownloadString("http://" + host + "/versions.txt?" + product + "=" + version);
                 }
 
                 if (string.IsNullOrEmpty(versions))

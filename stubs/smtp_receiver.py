@@ -1,0 +1,71 @@
+#!/usr/bin/env python3
+"""Stand-in for the error report's mail server: a small SMTP receiver.
+
+Usage: smtp_receiver.py PORT FOLDER
+Listens on 127.0.0.1:PORT, accepts every message (no authentication, no TLS) and saves each one,
+as received, to FOLDER/message-<n>.eml. Standard library only.
+"""
+import os
+import socketserver
+import sys
+import threading
+
+counter = 0
+counter_lock = threading.Lock()
+
+
+class SmtpHandler(socketserver.StreamRequestHandler):
+    def reply(self, line):
+        self.wfile.write((line + "\r\n").encode("ascii"))
+
+    def handle(self):
+        self.reply("220 localhost SMTP stand-in ready")
+        while True:
+            line = self.rfile.readline()
+            if not line:
+                return
+            command = line.decode("ascii", "replace").strip()
+            verb = command.split(" ", 1)[0].upper()
+            if verb == "EHLO":
+                self.reply("250-localhost")
+                self.reply("250 8BITMIME")
+            elif verb in ("HELO", "MAIL", "RCPT", "RSET", "NOOP"):
+                self.reply("250 OK")
+            elif verb == "DATA":
+                self.reply("354 End data with <CR><LF>.<CR><LF>")
+                self.save(self.read_data())
+                self.reply("250 OK: saved")
+            elif verb == "QUIT":
+                self.reply("221 Bye")
+                return
+            else:
+                self.reply("502 Command not implemented")
+
+    def read_data(self):
+        lines = []
+        while True:
+            line = self.rfile.readline()
+            if not line or line.rstrip(b"\r\n") == b".":
+                return b"".join(lines)
+            # A leading dot is doubled by the sender (RFC 5321 4.5.2).
+            lines.append(line[1:] if line.startswith(b"..") else line)
+
+    def save(self, data):
+        global counter
+        with counter_lock:
+            counter += 1
+            name = os.path.join(self.server.folder, "message-%d.eml" % counter)
+        with open(name, "wb") as f:
+            f.write(data)
+
+
+class SmtpServer(socketserver.ThreadingTCPServer):
+    allow_reuse_address = True
+    daemon_threads = True
+
+
+if __name__ == "__main__":
+    server = SmtpServer(("127.0.0.1", int(sys.argv[1])), SmtpHandler)
+    server.folder = sys.argv[2]
+    os.makedirs(server.folder, exist_ok=True)
+    server.serve_forever()

@@ -1,0 +1,116 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using VelnoMex;
+using Xunit;
+
+namespace IPSwitcher.Tests
+{
+    public class ReportAndUpdateTests
+    {
+        static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// Starts a python3 stand-in and waits until it listens on the port.
+        /// </summary>
+        static Process StartServer(int port, string arguments)
+        {
+            Process server = Process.Start(new ProcessStartInfo("python3", arguments) { UseShellExecute = false });
+            Assert.True(SpinWait.SpinUntil(() =>
+            {
+                try { using (new TcpClient("127.0.0.1", port)) return true; }
+                catch (SocketException) { return false; }
+            }, 10000));
+            return server;
+        }
+
+        static string Stubs()
+        {
+            Helpers.UseStubs();
+            return Environment.GetEnvironmentVariable("PATH").Split(':')[0];
+        }
+
+        [Fact]
+        public void ErrorReportArrivesAtStandIn()
+        {
+            string file = Helpers.ExampleCopy();
+            string folder = Path.Combine(Path.GetDirectoryName(file), "mails");
+            int port = FreePort();
+            Process server = StartServer(port, "\"" + Path.Combine(Stubs(), "smtp_receiver.py") + "\" " + port + " \"" + folder + "\"");
+            try
+            {
+                AppConfig.SetSetting("SmtpHost", "127.0.0.1");
+                AppConfig.SetSetting("SmtpPort", port.ToString());
+                Log.WriteExceptionToLog(new Exception("logged failure"), file, "test");
+
+                Assert.True(SendReport.SendErrorReport("System.Exception: boom <in> Load", Log.GetLogFile(file), out string error), error);
+
+                string mail = File.ReadAllText(Path.Combine(folder, "message-1.eml"));
+                Assert.Contains("Subject: IPSwitcher " + AboutBox.AssemblyVersion + " Exception report", mail);
+                Assert.Contains("System.Exception: boom &lt;in&gt; Load", mail);
+                string[] parts = mail.Split(new[] { "filename=" }, StringSplitOptions.None);
+                string Attachment(string name) => Encoding.UTF8.GetString(Convert.FromBase64String(parts.Single(p => p.StartsWith(name + "\r\n")).Substring(name.Length).Split(new[] { "\r\n\r\n" }, StringSplitOptions.RemoveEmptyEntries)[0]));
+                Assert.Contains("logged failure", Attachment("Example.log"));
+                Assert.Contains("Name: " + MainWindowTests.ListedCards()[0].Name, Attachment("NetworkCardInfo.txt"));
+            }
+            finally
+            {
+                server.Kill();
+            }
+        }
+
+        [Fact]
+        public void FailedSendGivesError()
+        {
+            AppConfig.SetSetting("SmtpHost", "127.0.0.1");
+            AppConfig.SetSetting("SmtpPort", FreePort().ToString());
+            Assert.False(SendReport.SendErrorReport("text", "", out string error));
+            Assert.NotEmpty(error);
+        }
+
+        [Fact]
+        public void CheckForUpdateAgainstServedVersions()
+        {
+            string folder = Path.GetDirectoryName(Helpers.ExampleCopy());
+            string versions = Path.Combine(folder, "versions.txt");
+            int port = FreePort();
+            Process server = StartServer(port, "-m http.server " + port + " --bind 127.0.0.1 --directory \"" + folder + "\"");
+            try
+            {
+                AppConfig.SetSetting("UpdateHost", "127.0.0.1:" + port);
+                string header = "application,version,date,url\n";
+
+                File.WriteAllText(versions, header + "Other,1.0.0.0,2026-11-01,http://other.test/\nIPSwitcher,9.0.0.0,2026-12-01,http://updates.test/\n");
+                Assert.True(UpdateChecker.CheckForUpdate(out string message, out string url, out bool hasNewVersion, false));
+                Assert.True(hasNewVersion);
+                Assert.Equal("http://updates.test/", url);
+                Assert.StartsWith("There is a newer version of IPSwitcher.", message);
+                Assert.EndsWith("Open website?", message);
+
+                File.WriteAllText(versions, header + "IPSwitcher," + AboutBox.AssemblyVersion + ",2026-12-01,http://updates.test/\n");
+                Assert.True(UpdateChecker.CheckForUpdate(out message, out url, out hasNewVersion, false));
+                Assert.False(hasNewVersion);
+                Assert.StartsWith("IPSwitcher is up to date.", message);
+
+                File.WriteAllText(versions, header + "Other,1.0.0.0,2026-11-01,http://other.test/\n");
+                Assert.False(UpdateChecker.CheckForUpdate(out message, out url, out hasNewVersion, false));
+            }
+            finally
+            {
+                server.Kill();
+            }
+        }
+    }
+}
