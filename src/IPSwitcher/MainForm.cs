@@ -152,13 +152,13 @@ namespace IPSwitcher
             SwitchCard((NetworkInterface)lvNics.SelectedItems[0].Tag, (SettingRec)lvSettings.SelectedItems[0].Tag, false);
         }
 
-        private bool SwitchCard(NetworkInterface nic, SettingRec rec, bool bStartHidden)
+        private void SwitchCard(NetworkInterface nic, SettingRec rec, bool bStartHidden)
         {
             int ip4Index, ip6Index;
             if (IPInfo.GetAdapterIndexen(nic, out ip4Index, out ip6Index) == false)
             {
                 MessageBox.Show(this, "The index of network card " + nic.Name + " can't be read.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return false;
+                return;
             }
             bool bSet = IPInfo.SetIP(nic.Name, ip4Index, ip6Index, rec, bStartHidden, this, SettingsForm.settingsFile, bVerbose);
             if (bSet && bPlaySoundOnIPChange)
@@ -166,7 +166,6 @@ namespace IPSwitcher
             if (bSet && bCallExternalAppOnIPChange)
                 CallExternalApp();
             RefreshNetworkCards(null);
-            return bSet;
         }
 
         /// <summary>

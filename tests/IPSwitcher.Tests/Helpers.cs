@@ -47,17 +47,22 @@ namespace IPSwitcher.Tests
         /// </summary>
         internal static string UseStubs()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "stubs", "netsh")))
-                dir = Path.GetDirectoryName(dir);
             string path = Environment.GetEnvironmentVariable("PATH");
-            if (!path.StartsWith(Path.Combine(dir, "stubs") + ":"))
-                Environment.SetEnvironmentVariable("PATH", Path.Combine(dir, "stubs") + ":" + path);
+            if (!path.StartsWith(StubsFolder() + ":"))
+                Environment.SetEnvironmentVariable("PATH", StubsFolder() + ":" + path);
             string log = Path.Combine(Path.GetDirectoryName(ExampleCopy()), "netsh.log");
             Environment.SetEnvironmentVariable("IPSWITCHER_NETSH_LOG", log);
             IPInfo.stNotifyIcon = new NotifyIcon();
             DismissMessageBoxes();
             return log;
+        }
+
+        internal static string StubsFolder()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "stubs", "netsh")))
+                dir = Path.GetDirectoryName(dir);
+            return Path.Combine(dir, "stubs");
         }
 
         /// <summary>

@@ -46,7 +46,8 @@ namespace IPSwitcher.Tests
         public void StartOnBootCreatesAndDeletesShortcut()
         {
             // The default settings file, so that no question about the settings file is asked.
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.GetDirectoryName(Helpers.ExampleCopy()));
+            string dataHome = Path.GetDirectoryName(Helpers.ExampleCopy());
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
             string file = new XMLSettings(null, null, true).GetFilename();
             string shortcut = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Startup), SettingsForm.sShortcut);
             File.Delete(shortcut);
@@ -61,7 +62,7 @@ namespace IPSwitcher.Tests
             Helpers.Find<CheckBox>(frm, "chkStartOnBoot").Checked = false;
             Helpers.Find<Button>(frm, "btnOk").PerformClick();
             Assert.False(File.Exists(shortcut));
-            Assert.StartsWith(Path.GetDirectoryName(Path.GetDirectoryName(file)), file);
+            Assert.StartsWith(dataHome, file);
         }
     }
 }

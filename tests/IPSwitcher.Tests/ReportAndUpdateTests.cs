@@ -36,19 +36,13 @@ namespace IPSwitcher.Tests
             return server;
         }
 
-        static string Stubs()
-        {
-            Helpers.UseStubs();
-            return Environment.GetEnvironmentVariable("PATH").Split(':')[0];
-        }
-
         [Fact]
         public void ErrorReportArrivesAtStandIn()
         {
             string file = Helpers.ExampleCopy();
             string folder = Path.Combine(Path.GetDirectoryName(file), "mails");
             int port = FreePort();
-            Process server = StartServer(port, "\"" + Path.Combine(Stubs(), "smtp_receiver.py") + "\" " + port + " \"" + folder + "\"");
+            Process server = StartServer(port, "\"" + Path.Combine(Helpers.StubsFolder(), "smtp_receiver.py") + "\" " + port + " \"" + folder + "\"");
             try
             {
                 AppConfig.SetSetting("SmtpHost", "127.0.0.1");
