@@ -1,12 +1,14 @@
 #!/usr/bin/env python3
 """Stand-in for the error report's mail server: a small SMTP receiver.
 
-Usage: smtp_receiver.py PORT FOLDER
-Listens on 127.0.0.1:PORT, accepts every message (no authentication, no TLS) and saves each one,
-as received, to FOLDER/message-<n>.eml. Standard library only.
+Usage: smtp_receiver.py PORT FOLDER CERT KEY
+Listens on 127.0.0.1:PORT, offers STARTTLS with the certificate and key (PEM files), takes mail only
+after it, accepts every message (no authentication) and saves each one, as received, to
+FOLDER/message-<n>.eml. Standard library only.
 """
 import os
 import socketserver
+import ssl
 import sys
 import threading
 
@@ -28,7 +30,15 @@ class SmtpHandler(socketserver.StreamRequestHandler):
             verb = command.split(" ", 1)[0].upper()
             if verb == "EHLO":
                 self.reply("250-localhost")
+                self.reply("250-STARTTLS")
                 self.reply("250 8BITMIME")
+            elif verb == "STARTTLS":
+                self.reply("220 Ready to start TLS")
+                self.connection = self.server.tls.wrap_socket(self.connection, server_side=True)
+                self.rfile = self.connection.makefile("rb")
+                self.wfile = self.connection.makefile("wb", buffering=0)
+            elif verb == "MAIL" and not isinstance(self.connection, ssl.SSLSocket):
+                self.reply("530 Must issue a STARTTLS command first")
             elif verb in ("HELO", "MAIL", "RCPT", "RSET", "NOOP"):
                 self.reply("250 OK")
             elif verb == "DATA":
@@ -67,5 +77,10 @@ class SmtpServer(socketserver.ThreadingTCPServer):
 if __name__ == "__main__":
     server = SmtpServer(("127.0.0.1", int(sys.argv[1])), SmtpHandler)
     server.folder = sys.argv[2]
+    server.tls = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
+    server.tls.load_cert_chain(sys.argv[3], sys.argv[4])
+    # Mono's SmtpClient asks for TLS 1.0, which OpenSSL allows only at security level 0.
+    server.tls.minimum_version = ssl.TLSVersion.MINIMUM_SUPPORTED
+    server.tls.set_ciphers("DEFAULT:@SECLEVEL=0")
     os.makedirs(server.folder, exist_ok=True)
     server.serve_forever()

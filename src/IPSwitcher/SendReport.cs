@@ -19,6 +19,7 @@ namespace IPSwitcher
         {
             string tempsysteminfo = null;
             string tempnetworkcardinfo = null;
+            string templog = null;
 
             try
             {
@@ -26,14 +27,14 @@ namespace IPSwitcher
                 var fromAddress = new System.Net.Mail.MailAddress("error-report@mail.example", "IPSwitcher Error report");
                 var toAddress = new System.Net.Mail.MailAddress("reports@mail.example", "IPSwitcher");
 
-                var networkCredential = new System.Net.NetworkCredential(toAddress.Address, "SMTP_PASSWORD_PLACEHOLDER");
+                var networkCredential = new System.Net.NetworkCredential(toAddress.Address, AppConfig.GetSetting("SmtpPassword", ""));
                 var subject = "IPSwitcher " + AboutBox.AssemblyVersion + " Exception report";
 
                 var smtp = new System.Net.Mail.SmtpClient()
                 {
                     Host = AppConfig.GetSetting("SmtpHost", "smtp.mail.example"),
                     Port = int.Parse(AppConfig.GetSetting("SmtpPort", "25")),
-                    EnableSsl = false,
+                    EnableSsl = true,
                     DeliveryMethod = System.Net.Mail.SmtpDeliveryMethod.Network,
                     UseDefaultCredentials = false,
                     Credentials = networkCredential
@@ -53,11 +54,11 @@ namespace IPSwitcher
                     {
                         if (new FileInfo(logfile).Length > 2 * 1024 * 1024)
                         {
-                            var temp = Path.GetTempFileName();
+                            templog = Path.GetTempFileName();
                             var s = GetLastLines(logfile, 100);
-                            File.WriteAllText(temp, "<Last 100 lines>\r\n" + s);
+                            File.WriteAllText(templog, "<Last 100 lines>\r\n" + s);
 
-                            var att = new System.Net.Mail.Attachment(temp, new System.Net.Mime.ContentType("text/plain"));
+                            var att = new System.Net.Mail.Attachment(templog, new System.Net.Mime.ContentType("text/plain"));
                             att.Name = Path.GetFileName(logfile);
                             m.Attachments.Add(att);
                         }
@@ -122,6 +123,18 @@ namespace IPSwitcher
                     try
                     {
                         File.Delete(tempnetworkcardinfo);
+                    }
+                    catch
+                    {
+                        // Cleanup failed, no biggy
+                    }
+                }
+
+                if (templog != null && File.Exists(templog))
+                {
+                    try
+                    {
+                        File.Delete(templog);
                     }
                     catch
                     {
@@ -229,7 +242,7 @@ namespace IPSwitcher
                     var tail = fs.Length / 2;
                     var dataBytes = System.Text.Encoding.UTF8.GetBytes("\n");
 
-                    for (long offset = 2; offset < tail; offset += 2)
+                    for (long offset = 2; offset < tail; offset++)
                     {
                         fs.Seek(-offset, SeekOrigin.End);
                         fs.Read(dataBytes, 0, dataBytes.Length);

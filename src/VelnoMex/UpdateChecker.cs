@@ -14,21 +14,16 @@ namespace VelnoMex
             url = "";
             hasNewVersion = false;
             string error = "0x01";
-            // Geht kein HTTPS?
             try
             {
                 string version = Assembly.GetExecutingAssembly().GetName().Version.ToString();
                 string product = GetProduct().Replace(" ", "");
                 string host = AppConfig.GetSetting("UpdateHost", "versions.updates.example");
-                var wc = new WebClient();
                 string versions;
-                try
+                // HTTPS only: version data and link from a plain HTTP answer could be forged.
+                using (var wc = new WebClient())
                 {
                     versions = wc.DownloadString("https://" + host + "/versions.txt?" + product + "=" + version);
-                }
-                catch
-                {
-                    versions = wc.DownloadString("http://" + host + "/versions.txt?" + product + "=" + version);
                 }
 
                 if (string.IsNullOrEmpty(versions))
@@ -111,7 +106,7 @@ namespace VelnoMex
                     return false;
                 }
 
-                int c = string.Compare(version, current_version, true);
+                int c = new Version(version).CompareTo(new Version(current_version));
                 switch (c)
                 {
                     case 0:

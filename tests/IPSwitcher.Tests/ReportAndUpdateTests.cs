@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using VelnoMex;
@@ -20,6 +21,24 @@ namespace IPSwitcher.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             return port;
+        }
+
+        /// <summary>
+        /// A certificate and key for localhost, made once, as the stand-ins' arguments. The tests
+        /// trust this certificate, as `cert-sync --user` makes Mono trust it for the program.
+        /// </summary>
+        static string Certificate()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ipswitcher-tls");
+            if (!File.Exists(Path.Combine(dir, "cert.pem")))
+            {
+                Directory.CreateDirectory(dir);
+                Process.Start(new ProcessStartInfo("openssl", "req -x509 -newkey rsa:2048 -nodes -days 2 -subj /CN=localhost -addext subjectAltName=DNS:localhost -keyout key.pem -out cert.pem")
+                    { UseShellExecute = false, WorkingDirectory = dir, RedirectStandardError = true }).WaitForExit();
+            }
+            string hash = new X509Certificate2(Path.Combine(dir, "cert.pem")).GetCertHashString();
+            ServicePointManager.ServerCertificateValidationCallback = (sender, cert, chain, errors) => cert.GetCertHashString() == hash;
+            return " \"" + Path.Combine(dir, "cert.pem") + "\" \"" + Path.Combine(dir, "key.pem") + "\"";
         }
 
         /// <summary>
@@ -42,10 +61,11 @@ namespace IPSwitcher.Tests
             string file = Helpers.ExampleCopy();
             string folder = Path.Combine(Path.GetDirectoryName(file), "mails");
             int port = FreePort();
-            Process server = StartServer(port, "\"" + Path.Combine(Helpers.StubsFolder(), "smtp_receiver.py") + "\" " + port + " \"" + folder + "\"");
+            Process server = StartServer(port, "\"" + Path.Combine(Helpers.StubsFolder(), "smtp_receiver.py") + "\" " + port + " \"" + folder + "\"" + Certificate());
             try
             {
-                AppConfig.SetSetting("SmtpHost", "127.0.0.1");
+                // The stand-in takes mail only over STARTTLS.
+                AppConfig.SetSetting("SmtpHost", "localhost");
                 AppConfig.SetSetting("SmtpPort", port.ToString());
                 Log.WriteExceptionToLog(new Exception("logged failure"), file, "test");
 
@@ -80,10 +100,10 @@ namespace IPSwitcher.Tests
             string folder = Path.GetDirectoryName(Helpers.ExampleCopy());
             string versions = Path.Combine(folder, "versions.txt");
             int port = FreePort();
-            Process server = StartServer(port, "-m http.server " + port + " --bind 127.0.0.1 --directory \"" + folder + "\"");
+            Process server = StartServer(port, "\"" + Path.Combine(Helpers.StubsFolder(), "https_server.py") + "\" " + port + " \"" + folder + "\"" + Certificate());
             try
             {
-                AppConfig.SetSetting("UpdateHost", "127.0.0.1:" + port);
+                AppConfig.SetSetting("UpdateHost", "localhost:" + port);
                 string header = "application,version,date,url\n";
 
                 File.WriteAllText(versions, header + "Other,1.0.0.0,2026-11-01,http://other.test/\nIPSwitcher,9.0.0.0,2026-12-01,http://updates.test/\n");
@@ -98,8 +118,32 @@ namespace IPSwitcher.Tests
                 Assert.False(hasNewVersion);
                 Assert.StartsWith("IPSwitcher is up to date.", message);
 
+                // Versions compare by number, not as text.
+                File.WriteAllText(versions, header + "IPSwitcher,1.00.0.0,2026-12-01,http://updates.test/\n");
+                Assert.True(UpdateChecker.CheckForUpdate(out message, out url, out hasNewVersion, false));
+                Assert.StartsWith("IPSwitcher is up to date.", message);
+
                 File.WriteAllText(versions, header + "Other,1.0.0.0,2026-11-01,http://other.test/\n");
                 Assert.False(UpdateChecker.CheckForUpdate(out message, out url, out hasNewVersion, false));
+            }
+            finally
+            {
+                server.Kill();
+            }
+        }
+
+        [Fact]
+        public void UpdateCheckRefusesPlainHttp()
+        {
+            string folder = Path.GetDirectoryName(Helpers.ExampleCopy());
+            File.WriteAllText(Path.Combine(folder, "versions.txt"), "application,version,date,url\nIPSwitcher,9.0.0.0,2026-12-01,http://updates.test/\n");
+            int port = FreePort();
+            Process server = StartServer(port, "-m http.server " + port + " --bind 127.0.0.1 --directory \"" + folder + "\"");
+            try
+            {
+                AppConfig.SetSetting("UpdateHost", "localhost:" + port);
+                Assert.False(UpdateChecker.CheckForUpdate(out string message, out string url, out bool hasNewVersion, false));
+                Assert.False(hasNewVersion);
             }
             finally
             {
