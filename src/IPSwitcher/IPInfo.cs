@@ -63,10 +63,9 @@ namespace IPSwitcher
                         return false;
                     }
 
-                    // This rejects a setting only for a card that supports IPv4 and whose IPv4
-                    // part is off. IPv6 must also be unsupported or off, and the proxy part off. A
-                    // card without IPv4 support is not checked here.
-                    if (bIPv4 == true && rec.bIPv4_Enabled == false)
+                    // This rejects a setting whose IPv4 part is off or unsupported by the card.
+                    // IPv6 must also be unsupported or off, and the proxy part off.
+                    if (bIPv4 == false || rec.bIPv4_Enabled == false)
                     {
                         if (bIPv6 == false || rec.bIPv6_Enabled == false)
                         {
@@ -744,9 +743,8 @@ namespace IPSwitcher
                         //set lblIEProxy
                         if (ProxyIE.GetIEProxy(ref flags, ref sProxyServer, ref nProxyPort, ref sException, ref bLocal, ref sAutoConfigURL, false))
                         {
-                            // DIRECT is tested first. A flag set containing DIRECT therefore shows
-                            // an empty label even if proxy or auto bits are also set.
-                            if ((flags & PerConnFlags.PROXY_TYPE_DIRECT) == PerConnFlags.PROXY_TYPE_DIRECT)
+                            // The label is empty only when no proxy or auto bit is set beside DIRECT.
+                            if ((flags & ~PerConnFlags.PROXY_TYPE_DIRECT) == 0)
                             {
                                 SetLabelText(lblIEProxy, "");
                             }

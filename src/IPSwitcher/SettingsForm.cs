@@ -117,8 +117,8 @@ namespace IPSwitcher
 		}
 
 		/// <summary>
-		/// bSilent skips the settings-file prompt. All errors are swallowed, so a failed save
-		/// leaves no shortcut and no message.
+		/// bSilent skips the settings-file prompt. Errors reach the caller, which shows them and
+		/// keeps its dialog open.
 		/// </summary>
 		internal static void CreateStartupShortcut(bool bSilent)
 		{
@@ -168,12 +168,13 @@ namespace IPSwitcher
 				
 				shortCut.Description = "Start IPSwitcher on PC boot";
 				
-				string asm = System.Reflection.Assembly.GetExecutingAssembly().CodeBase;
+				string asm = System.Reflection.Assembly.GetExecutingAssembly().Location;
 				shortCut.TargetPath = asm;
 				shortCut.Save();
 			}
 			catch 
 			{
+				throw;
 			}
 		}
 

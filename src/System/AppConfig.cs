@@ -77,7 +77,7 @@ namespace System
                 }
                 else
                 {
-                    m_sFilename = Path.ChangeExtension(codebase, ".Settings");
+                    m_sFilename = Path.ChangeExtension(new Uri(codebase).LocalPath, ".Settings");
                 }
                 m_sFilename = m_sFilename.Replace("file:\\", "");
             }
@@ -275,7 +275,7 @@ namespace System
                     return true;    // Section not found. Ok, no action intended!
 
                 // Remove Section node
-                root.RemoveChild(nodes[nSectionNumber]);
+                nodes[nSectionNumber].ParentNode.RemoveChild(nodes[nSectionNumber]);
                 doc.Save(m_sFilename);
 
                 return true;

@@ -56,6 +56,7 @@ namespace IPSwitcher.Tests
             Helpers.Find<CheckBox>(frm, "chkStartOnBoot").Checked = true;
             Helpers.Find<Button>(frm, "btnOk").PerformClick();
             Assert.Contains("Arguments=/hide", File.ReadAllText(shortcut));
+            Assert.Contains("TargetPath=" + typeof(SettingsForm).Assembly.Location + "\r\n", File.ReadAllText(shortcut));
 
             frm = OpenOptions(file);
             Assert.True(Helpers.Find<CheckBox>(frm, "chkStartOnBoot").Checked);

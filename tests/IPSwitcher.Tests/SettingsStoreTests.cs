@@ -28,6 +28,15 @@ namespace IPSwitcher.Tests
         }
 
         [Fact]
+        public void DefaultFileBesideProgramIsWritable()
+        {
+            XMLSettings xml = new XMLSettings(null, null, false);
+            Assert.Equal(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "IPSwitcher.Settings"), xml.GetFilename());
+            Assert.True(xml.WriteValue("Section", "Key", "1"), xml.GetError());
+            File.Delete(xml.GetFilename());
+        }
+
+        [Fact]
         public void AppConfigSetThenGet()
         {
             string value = Guid.NewGuid().ToString();
