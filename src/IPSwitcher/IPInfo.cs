@@ -1251,21 +1251,21 @@ sGateway = "";
         {
             try
             {
-                IPInterfaceStatistics retI = adapter.GetIPStatistics();
-                if (retI == null)
+                IPInterfaceStatistics statistics = adapter.GetIPStatistics();
+                if (statistics == null)
                     return;
-                label += "\nBytes received\f" + retI.BytesReceived.ToString();
-                label += "\nBytes send\f" + retI.BytesSent.ToString();
-                label += "\nIncoming Packets Discarded\f" + retI.IncomingPacketsDiscarded.ToString();
-                label += "\nIncoming Packets With Errors\f" + retI.IncomingPacketsWithErrors.ToString();
-                label += "\nIncoming Unknown Protocol Packets\f" + retI.IncomingUnknownProtocolPackets.ToString();
-                label += "\nNon Unicast Packets Received\f" + retI.NonUnicastPacketsReceived.ToString();
-                label += "\nNon Unicast Packets Sent\f" + retI.NonUnicastPacketsSent.ToString();
-                label += "\nOutgoing Packets Discarded\f" + retI.OutgoingPacketsDiscarded.ToString();
-                label += "\nOutgoing Packets With Errors\f" + retI.OutgoingPacketsWithErrors.ToString();
-                label += "\nOutput Queue Length\f" + retI.OutputQueueLength.ToString();
-                label += "\nUnicast Packets Received\f" + retI.UnicastPacketsReceived.ToString();
-                label += "\nUnicast Packets Sent\f" + retI.UnicastPacketsSent.ToString();
+                label += "\nBytes received\f" + statistics.BytesReceived.ToString();
+                label += "\nBytes send\f" + statistics.BytesSent.ToString();
+                label += "\nIncoming Packets Discarded\f" + statistics.IncomingPacketsDiscarded.ToString();
+                label += "\nIncoming Packets With Errors\f" + statistics.IncomingPacketsWithErrors.ToString();
+                label += "\nIncoming Unknown Protocol Packets\f" + statistics.IncomingUnknownProtocolPackets.ToString();
+                label += "\nNon Unicast Packets Received\f" + statistics.NonUnicastPacketsReceived.ToString();
+                label += "\nNon Unicast Packets Sent\f" + statistics.NonUnicastPacketsSent.ToString();
+                label += "\nOutgoing Packets Discarded\f" + statistics.OutgoingPacketsDiscarded.ToString();
+                label += "\nOutgoing Packets With Errors\f" + statistics.OutgoingPacketsWithErrors.ToString();
+                label += "\nOutput Queue Length\f" + statistics.OutputQueueLength.ToString();
+                label += "\nUnicast Packets Received\f" + statistics.UnicastPacketsReceived.ToString();
+                label += "\nUnicast Packets Sent\f" + statistics.UnicastPacketsSent.ToString();
             }
  			catch(Exception) {}
         }

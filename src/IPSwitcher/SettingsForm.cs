@@ -133,13 +133,13 @@ namespace IPSwitcher
 				if (Environment.Is64BitOperatingSystem)
 				{
 					//64 bit operating system
-					IWshRuntimeLibrary.IWshShell3 Shell1 = new IWshRuntimeLibrary.WshShellClass();
-					shortCut = Shell1.CreateShortcut(Path.Combine(sStartup,sShortcut)) as IWshRuntimeLibrary.IWshShortcut;
+					IWshRuntimeLibrary.IWshShell3 shell = new IWshRuntimeLibrary.WshShellClass();
+					shortCut = shell.CreateShortcut(Path.Combine(sStartup,sShortcut)) as IWshRuntimeLibrary.IWshShortcut;
 				}
 				else
 				{
-					IWshRuntimeLibrary.WshShellClass Shell1 = new IWshRuntimeLibrary.WshShellClass();
-					shortCut = Shell1.CreateShortcut(Path.Combine(sStartup,sShortcut)) as IWshRuntimeLibrary.IWshShortcut;
+					IWshRuntimeLibrary.WshShellClass shell = new IWshRuntimeLibrary.WshShellClass();
+					shortCut = shell.CreateShortcut(Path.Combine(sStartup,sShortcut)) as IWshRuntimeLibrary.IWshShortcut;
 				}
 
 				shortCut.Arguments = "/hide";
