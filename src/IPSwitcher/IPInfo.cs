@@ -270,7 +270,6 @@ namespace IPSwitcher
                 {
                     args = "-f \"" + sTempScript + "\"";
 
-                    process = null;
                     if (!VistaSecurity.IsAdmin())
                     {
                         process = VistaSecurity.StartApplicationElevated("netsh", args, bVerbose);
@@ -325,7 +324,6 @@ namespace IPSwitcher
                             ShowOutputFormAppend("Error getting output stream: " + exc.Message);
                         }
                     }
-                    int nExitCode = process.ExitCode;
                 }
 
                 if (bNeedRenew)

@@ -55,8 +55,7 @@ namespace IPSwitcher
                         if (new FileInfo(logfile).Length > 2 * 1024 * 1024)
                         {
                             templog = Path.GetTempFileName();
-                            var s = GetLastLines(logfile, 100);
-                            File.WriteAllText(templog, "<Last 100 lines>\r\n" + s);
+                            File.WriteAllText(templog, "<Last 100 lines>\r\n" + GetLastLines(logfile, 100));
 
                             var att = new System.Net.Mail.Attachment(templog, new System.Net.Mime.ContentType("text/plain"));
                             att.Name = Path.GetFileName(logfile);
@@ -230,7 +229,6 @@ namespace IPSwitcher
         /// <returns></returns>
         internal static string GetLastLines(string filename, int nLines)
         {
-            var temp = "";
             try
             {
                 if (string.IsNullOrEmpty(filename) || !File.Exists(filename))
@@ -250,7 +248,7 @@ namespace IPSwitcher
                         if (System.Text.Encoding.UTF8.GetString(dataBytes) == "\n")
                         {
                             // We found a line end, increase lines count
-                            numberOfLines = ++numberOfLines;
+                            numberOfLines++;
                             if (numberOfLines >= nLines)
                             {
                                 var data = new byte[fs.Length - fs.Position];
@@ -269,7 +267,7 @@ namespace IPSwitcher
             }
             catch
             {
-                return temp;
+                return "";
             }
         }
     }

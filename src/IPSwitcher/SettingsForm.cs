@@ -168,8 +168,7 @@ namespace IPSwitcher
 				
 				shortCut.Description = "Start IPSwitcher on PC boot";
 				
-				string asm = System.Reflection.Assembly.GetExecutingAssembly().Location;
-				shortCut.TargetPath = asm;
+				shortCut.TargetPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
 				shortCut.Save();
 			}
 			catch 

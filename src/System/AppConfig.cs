@@ -58,7 +58,7 @@ namespace System
         {
             if (string.IsNullOrEmpty(sFilename))
             {
-                var codebase = Assembly.GetExecutingAssembly().CodeBase; ;
+                var codebase = Assembly.GetExecutingAssembly().CodeBase;
                 if (useAppDataFolder)
                 {
                     string appDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
