@@ -60,12 +60,15 @@ namespace IPSwitcher
                 BeginInvoke((MethodInvoker)ShowData);
         }
 
+        /// <summary>
+        /// Sets the text only. Moving the caret to the end scrolls the box, and Mono's X11 driver
+        /// then waits on this thread for an expose event that the main thread can take first: the
+        /// window hung or the program crashed.
+        /// </summary>
         private void ShowData()
         {
             lock (this)
                 txtOutput.Text = sOutput;
-            txtOutput.SelectionStart = txtOutput.TextLength;
-            txtOutput.ScrollToCaret();
         }
     }
 }
